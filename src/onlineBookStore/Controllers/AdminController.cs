@@ -43,7 +43,7 @@ namespace onlineBookStore.Controllers
                 }
                 catch(Exception e)
                 {
-                    return RedirectToAction("Index");
+                    return RedirectToAction("Index", "Home");
                 }
             }
         }
@@ -173,10 +173,10 @@ namespace onlineBookStore.Controllers
                 }
                 else
                 {
-                    List<Category> li = repo.getAllCategory();
+                    List<Category> li2 = repo.getAllCategory();
                     ViewBag.Authors = repo.getAllAuthors();
                     ViewBag.mes = "Book Already Exists";
-                    return View("AddBookView", li);
+                    return View("AddBookView", li2);
                 }
             }
             else

@@ -146,7 +146,7 @@ namespace onlineBookStore.Controllers
                 n1 += " <a href=\"/Home/BookDetail?bId=" + x.bookId + "\">SeeMore</a> ";
                 n1 += " </span>";
                 n1 += " <span >";
-                n1 += " <a href=\"/Home/CartDetails?bId=" + x.bookId + "\">AddToCart</a>";
+                n1 += " <a href=\"/Home/CartDetails?bookId=" + x.bookId + "&name=" + Url.Encode(x.name) + "&unitPrice=" + x.unitPrice + "\">AddToCart</a>";
                 n1 += " </span>";
                 n1 += " </span>";
                 n1 += " <br />";
@@ -287,7 +287,7 @@ namespace onlineBookStore.Controllers
                                      select t1;
                             Book q = e1.First();
                             q.quantity = (int.Parse(q.quantity) + int.Parse(d2.quantity)).ToString();
-                            ed.Entry(q).State = System.Data.EntityState.Modified;
+                            ed.Entry(q).State = System.Data.Entity.EntityState.Modified;
                             ed.SaveChanges();
                             ed.orderDetails.Add(d2);
                             ed.SaveChanges();

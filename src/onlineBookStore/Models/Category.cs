@@ -1,0 +1,8 @@
+namespace onlineBookStore.Models
+{
+    public class Category
+    {
+        public int Id { get; set; }
+        public string name { get; set; }
+    }
+}
