@@ -47,7 +47,7 @@ namespace OnlineBookStore.Controllers
             p.BookTitle = Request["title"];
             p.BookAuthor = Request["author"];
             HttpPostedFileBase im = Request.Files["BookImage"];
-            im.SaveAs(Server.MapPath("~\\Images\\" + im.FileName));
+            im.SaveAs(Server.MapPath("~/Images/" + im.FileName));
             p.BookImage = im.FileName ?? "";
             p.BookPrice = Request["price"];
             db.Products.Add(p);

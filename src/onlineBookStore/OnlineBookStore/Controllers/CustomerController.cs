@@ -52,7 +52,7 @@ namespace OnlineBookStore.Controllers
             var result = from x in db.Users
                          where x.uName == nm
                          select x;
-            if (result!=null)
+            if (result.Any())
             {
                 db.SaveChanges();
                 return false;
