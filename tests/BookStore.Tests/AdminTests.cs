@@ -86,6 +86,8 @@ namespace BookStore.Tests
             Assert.Equal(HttpStatusCode.OK, picture.Status);
             admin.PostFiles("/Admin/AddBookInDB", new[] { "p0" }, "name", "Contact", "Author", "Sagan", "unitPrice", "300", "Class", "BSC", "cat", "Science");
             Assert.Contains("Book Already Exists", admin.Body);
+            admin.PostFiles("/Admin/AddBookInDB", new string[0], "name", "Bare", "Author", "Sagan", "unitPrice", "10", "Class", "BSC", "cat", "Science");
+            Assert.Equal("/Admin/Panel", admin.Location);
         }
 
         [Fact]
@@ -110,6 +112,8 @@ namespace BookStore.Tests
         {
             var id = store.AddBook("Billions", "Sagan", "100");
             Assert.Contains("Delete Billions by Sagan?", admin.Get("/Admin/DeleteBook?bId=" + id));
+            admin.Get("/Admin/DeleteBookInDB?bookId=" + id);
+            Assert.Contains("Billions", admin.Get("/Admin/BookTable"));
             admin.Post("/Admin/DeleteBookInDB", "bookId", id);
             Assert.DoesNotContain("Billions", admin.Get("/Admin/BookTable"));
         }
@@ -158,10 +162,12 @@ namespace BookStore.Tests
             Assert.DoesNotContain("Sagan", admin.Get("/Admin/SearchAuthor?na=Asim"));
             var id = admin.Match("Asimov</td><td><a href=\"/Admin/UpdateAuthorView\\?cId=(\\d+)");
             var book = store.AddBook("Foundation", "Asimov", "250");
+            admin.Get("/Admin/UpdateAuthorView?cId=1");
             admin.Get("/Admin/UpdateAuthorView?cId=" + id);
             admin.Post("/Admin/UpdateAuthorToTable", "Id", id, "name", "Isaac Asimov");
             Assert.Contains("Isaac Asimov", admin.Get("/Admin/AuthorTable"));
             Assert.Contains("<td>" + book + "</td><td>Foundation</td><td>Isaac Asimov</td>", admin.Get("/Admin/BookTable"));
+            Assert.Contains("<td>" + store.bookId + "</td><td>Cosmos</td><td>Sagan</td>", admin.Body);
             Assert.Contains("Delete Isaac Asimov?", admin.Get("/Admin/DeleteAuthorView?cId=" + id));
             admin.Post("/Admin/DeleteAuthorToTable", "Id", id);
             Assert.Contains("Isaac Asimov", admin.Get("/Admin/AuthorTable"));

@@ -18,7 +18,7 @@ namespace BookStore.Tests
 
         readonly HttpClient http;
         public HttpStatusCode Status;
-        public string Location, Body;
+        public string Location, Body, FileName = "cover.jpg";
 
         public Site(string url)
         {
@@ -35,7 +35,7 @@ namespace BookStore.Tests
         {
             var form = new MultipartFormDataContent();
             foreach (var f in Pairs(fields)) form.Add(new StringContent(f.Value), f.Key);
-            foreach (var f in files) form.Add(new ByteArrayContent(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), f, "cover.jpg");
+            foreach (var f in files) form.Add(new ByteArrayContent(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), f, FileName);
             return Send(new HttpRequestMessage(HttpMethod.Post, path) { Content = form });
         }
 
@@ -79,7 +79,7 @@ namespace BookStore.Tests
             return admin.Match("<td>(\\d+)</td><td>" + name + "</td>");
         }
 
-        // A customer, logged in, with an empty cart (the cart is shared by the whole site).
+        // A customer, logged in, with an empty cart.
         public Site Customer(string email)
         {
             var c = new Site(Site.Main);

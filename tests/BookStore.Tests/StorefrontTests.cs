@@ -40,6 +40,13 @@ namespace BookStore.Tests
         }
 
         [Fact]
+        public void SearchWritesTheBookNameAsText()
+        {
+            store.AddBook("Cats & Dogs", "Sagan", "90");
+            Assert.Contains(">Cats &amp; Dogs<", JsonSerializer.Deserialize<string>(new Site(Site.Main).Post("/Home/Search", "n", "Cats")));
+        }
+
+        [Fact]
         public void SearchLeavesOutBooksThatDoNotMatch()
         {
             Assert.DoesNotContain("Cosmos", new Site(Site.Main).Post("/Home/Search", "n", "Cosmos,Nobody"));
@@ -97,7 +104,8 @@ namespace BookStore.Tests
             var c = store.Customer("cart@store.test");
             Assert.Contains("Quantity", c.Get("/Home/CartDetails?bookId=" + store.bookId + "&name=Cosmos&unitPrice=400"));
             Assert.Contains("Total: Rs.800", store.AddToCart(c, "2"));
-            Assert.Contains("Total: Rs.1200", store.AddToCart(c, "1"));
+            Assert.Contains("Total: Rs.1200", c.Post("/Home/AddToCart", "bookId", store.bookId, "name", "Cosmos", "unitPrice", "1", "value", "1"));
+            Assert.Contains("Total: Rs.0", store.Customer("other@store.test").Get("/Home/ViewCart"));
             Assert.Contains("Total: Rs.1200", c.Get("/Home/ViewCart"));
             Assert.Contains("Amount: Rs.1200", c.Get("/Home/Receipt"));
             Assert.Contains("Total: Rs.400", c.Get("/Home/DeleteFromCart?bId=" + store.bookId));
@@ -135,11 +143,11 @@ namespace BookStore.Tests
         [Fact]
         public void CheckOutSendsAVisitorToRegisterAndLoggingInCompletesIt()
         {
-            var c = store.Customer("late@store.test");
-            c.Get("/Home/LogOut");
-            var buyer = store.Customer("owner@store.test");
-            store.AddToCart(buyer, "1");
+            store.Customer("late@store.test").Get("/Home/LogOut");
             var visitor = new Site(Site.Main);
+            visitor.Post("/Home/LogIn", "email", Store.Admin, "password", Store.Password);
+            store.AddToCart(visitor, "1");
+            visitor.Get("/Admin/logOut");
             visitor.Get("/Home/CheckOut");
             Assert.Equal("/Home/Register", visitor.Location);
             visitor.Post("/Home/LogIn", "email", "late@store.test", "password", "pw");

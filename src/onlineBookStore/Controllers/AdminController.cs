@@ -120,6 +120,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult AddBookInDB(Book b,String cat)
         {
             if (Session["name"] != null)
@@ -145,7 +146,7 @@ namespace onlineBookStore.Controllers
                 {
                     b.quantity = "0";
                     repo.addBook(b);
-                    Book[] lib = repo.getAllBooks();
+                    Book[] lib = repo.getAllBooks().Where(x => x.bookId == b.bookId).ToArray();
                     int ans = 0;
                     string[] str = null;
                     foreach (Book x in lib)
@@ -167,7 +168,7 @@ namespace onlineBookStore.Controllers
 
                     }
                     Book bk = repo.getBook(ans);
-                    bk.image = ans.ToString() + "." + str[1];
+                    bk.image = ans.ToString() + "." + (str != null && str.Length > 1 ? str[1] : "jpg");
                     repo.updateBook(bk);
                     return RedirectToAction("Panel");
                 }
@@ -200,6 +201,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult UpdateBookInDB(Book b, String cat)
         {
             if (Session["name"] != null)
@@ -238,6 +240,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult DeleteBookInDB(Book b)
         {
             if (Session["name"] != null)
@@ -497,6 +500,7 @@ namespace onlineBookStore.Controllers
             }
         }
 
+        [HttpPost]
         public ActionResult AddCategoryToTable(Category c)
         {
             if (Session["name"] != null)
@@ -526,6 +530,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult AddAuthorToTable(Author c)
         {
             if (Session["name"] != null)
@@ -580,12 +585,18 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
-        static List<Book> li=new List<Book>();
+        // The books of the author being renamed or deleted, kept in the admin's session.
+        List<Book> li
+        {
+            get { return (List<Book>)(Session["authorBooks"] ?? (Session["authorBooks"] = new List<Book>())); }
+            set { Session["authorBooks"] = value; }
+        }
         public ActionResult UpdateAuthorView(int cId)
         {
             if (Session["name"] != null)
             {
                 Author ca = repo.getAuthor(cId);
+                li = new List<Book>();
                 List<Author> lca = ed.Authors.Where(x =>x.Id==cId).ToList();
                     foreach(Author au in lca)
                 {
@@ -603,6 +614,7 @@ namespace onlineBookStore.Controllers
             }
         }
 
+        [HttpPost]
         public ActionResult UpdateCategoryToTable(Category c)
         {
             if (Session["name"] != null)
@@ -615,6 +627,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult UpdateAuthorToTable(Author c)
         {
             if (Session["name"] != null)
@@ -652,6 +665,7 @@ namespace onlineBookStore.Controllers
             if (Session["name"] != null)
             { 
                 Author ca = repo.getAuthor(cId);
+                li = new List<Book>();
                 List<Author> lca = ed.Authors.Where(x => x.Id == cId).ToList();
                 foreach (Author au in lca)
                 {
@@ -668,6 +682,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult DeleteCategoryToTable(Category c)
         {
             if (Session["name"] != null)
@@ -688,6 +703,7 @@ namespace onlineBookStore.Controllers
                 return RedirectToAction("Index");
             }
         }
+        [HttpPost]
         public ActionResult DeleteAuthorToTable(Author c)
         {
             if (Session["name"] != null)

@@ -139,14 +139,14 @@ namespace onlineBookStore.Controllers
                 n1 += " <span class=\"holder\">";
                 string imgSrc = "~/Files/" + x.bookId + "0.jpg";
                 n1 += " <a class=\"fancybox-thumb\" href=" + Url.Content(imgSrc) + "><img src=" + Url.Content(imgSrc) + " alt=\"\" class=\"thumbnail\" /> </a>";
-                n1 += " <span class=\"book-name\">" + x.name + "</span>";
-                n1 += " <span class=\"book-name\">By:" + x.Author + "</span>";
-                n1 += " <span class=\"book-name\">Rs." + x.unitPrice + "</span> ";
+                n1 += " <span class=\"book-name\">" + HttpUtility.HtmlEncode(x.name) + "</span>";
+                n1 += " <span class=\"book-name\">By:" + HttpUtility.HtmlEncode(x.Author) + "</span>";
+                n1 += " <span class=\"book-name\">Rs." + HttpUtility.HtmlEncode(x.unitPrice) + "</span> ";
                 n1 += " <span>";
                 n1 += " <a href=\"/Home/BookDetail?bId=" + x.bookId + "\">SeeMore</a> ";
                 n1 += " </span>";
                 n1 += " <span >";
-                n1 += " <a href=\"/Home/CartDetails?bookId=" + x.bookId + "&name=" + Url.Encode(x.name) + "&unitPrice=" + x.unitPrice + "\">AddToCart</a>";
+                n1 += " <a href=\"/Home/CartDetails?bookId=" + x.bookId + "&name=" + Url.Encode(x.name) + "&unitPrice=" + Url.Encode(x.unitPrice) + "\">AddToCart</a>";
                 n1 += " </span>";
                 n1 += " </span>";
                 n1 += " <br />";
@@ -178,8 +178,17 @@ namespace onlineBookStore.Controllers
         {
             return View();
         }
-        static List<Book> list = new List<Book>();
-        static int checkO = 0;
+        // The visitor's cart, and whether a check-out waits for them to log in: kept in their session.
+        List<Book> list
+        {
+            get { return (List<Book>)(Session["cart"] ?? (Session["cart"] = new List<Book>())); }
+            set { Session["cart"] = value; }
+        }
+        int checkO
+        {
+            get { return (int)(Session["checkO"] ?? 0); }
+            set { Session["checkO"] = value; }
+        }
         [HttpPost]
         public ActionResult LogInSession(User u)
         {
@@ -268,6 +277,7 @@ namespace onlineBookStore.Controllers
                         ed.Orders.Add(o);
                         ed.SaveChanges();
                         var d1 = from y in ed.Orders
+                                 where y.orderId == o.orderId
                                  select y;
                         List<Order> o1 = d1.ToList();
                         int orderId = 0;
@@ -476,6 +486,7 @@ namespace onlineBookStore.Controllers
             {
                 int quan = int.Parse(Request["value"]);
                 b.quantity = quan.ToString();
+                b.unitPrice = ed.Books.First(x => x.bookId == b.bookId).unitPrice;
                 int amo = 0;
                 list.Add(b);
                 foreach (Book b1 in list)

@@ -29,6 +29,7 @@ namespace OnlineBookStore.Controllers
 
             if (count == 1)
             {
+                Session["aName"] = name;
                 return Redirect("/Admin/Index");
             }
             else
@@ -43,12 +44,21 @@ namespace OnlineBookStore.Controllers
         [HttpPost]
         public ActionResult addBookDataToDB()
         {
+            if (Session["aName"] == null)
+            {
+                return Redirect("/Home/SignIN");
+            }
             Product p = new Product();
             p.BookTitle = Request["title"];
             p.BookAuthor = Request["author"];
             HttpPostedFileBase im = Request.Files["BookImage"];
-            im.SaveAs(Server.MapPath("~/Images/" + im.FileName));
-            p.BookImage = im.FileName ?? "";
+            string imageName = System.IO.Path.GetFileName(im.FileName);
+            if (!new[] { ".jpg", ".jpeg", ".png", ".gif" }.Contains(System.IO.Path.GetExtension(imageName).ToLower()))
+            {
+                return View("addBook");
+            }
+            im.SaveAs(Server.MapPath("~/Images/" + imageName));
+            p.BookImage = imageName ?? "";
             p.BookPrice = Request["price"];
             db.Products.Add(p);
             db.SaveChanges();
@@ -58,12 +68,22 @@ namespace OnlineBookStore.Controllers
         {
             return View();
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult updateInDB()
         {
+            if (Session["aName"] == null)
+            {
+                return Redirect("/Home/SignIN");
+            }
             string title = Request["title"];
             var newbook = (from w in db.Products
                            where w.BookTitle == title
-                           select w).First();
+                           select w).FirstOrDefault();
+            if (newbook == null)
+            {
+                return View("updateBook");
+            }
             newbook.BookPrice = Request["price"];
             db.SaveChanges();
             return View("Index");
@@ -80,12 +100,22 @@ namespace OnlineBookStore.Controllers
 
             return View(product.ToList());
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult deleteInDB()
         {
+            if (Session["aName"] == null)
+            {
+                return Redirect("/Home/SignIN");
+            }
             string title = Request["title"];
             var newbook = (from w in db.Products
                            where w.BookTitle == title
-                           select w).First();
+                           select w).FirstOrDefault();
+            if (newbook == null)
+            {
+                return View("deleteBook");
+            }
             db.Products.Remove(newbook);
             db.SaveChanges();
             return View("Index");

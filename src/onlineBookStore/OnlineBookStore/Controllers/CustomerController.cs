@@ -72,7 +72,7 @@ namespace OnlineBookStore.Controllers
             user.uCreditCardNo = Request["uCreditCardNo"];
             user.uAddress = Request["uAddress"];
             user.uContactNo = Request["uContactNo"];
-            if (user.uPassword == repass)
+            if (user.uPassword == repass && checkUserExist(user.uName))
             {
                 db.Users.Add(user);
                 db.SaveChanges();
