@@ -34,7 +34,7 @@ namespace BookStore.Tests
         [Fact]
         public void AdminSignInRightAndWrong()
         {
-            v.Post("/Admin/SignInAdmin", "aName", Admin, "aPass", AdminPassword);
+            SignIn();
             Assert.Equal("/Admin/Index", v.Location);
             v.Post("/Admin/SignInAdmin", "aName", Admin, "aPass", "wrong");
             Assert.Equal("/Home/SignIN", v.Location);

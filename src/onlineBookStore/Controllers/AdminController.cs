@@ -146,7 +146,7 @@ namespace onlineBookStore.Controllers
                 {
                     b.quantity = "0";
                     repo.addBook(b);
-                    Book[] lib = repo.getAllBooks().Where(x => x.bookId == b.bookId).ToArray();
+                    Book[] lib = { repo.getBook(b.bookId) };
                     int ans = 0;
                     string[] str = null;
                     foreach (Book x in lib)
