@@ -13,9 +13,9 @@ namespace onlineBookStore.Controllers
     {
         IAdminRepository repo;
         StoreDataBaseEntities2 ed = new StoreDataBaseEntities2();
-        public AdminController(IAdminRepository user)
+        public AdminController(IAdminRepository repository)
         {
-            repo = user;
+            repo = repository;
         }
         public ActionResult Index()
         {
@@ -23,7 +23,7 @@ namespace onlineBookStore.Controllers
         }
         public ActionResult Panel(User u)
         {
-            User[] list = repo.getAllUer();
+            User[] list = repo.getAllUsers();
             Order[] lo = repo.getAllOrders();
             Book[] lb = repo.getAllBooks();
             ViewBag.reg = list.Length - 1;

@@ -11,9 +11,9 @@ namespace onlineBookStore.Controllers
     {
         private IHomeRepository repo;
         StoreDataBaseEntities2 ed = new StoreDataBaseEntities2();
-        public HomeController(IHomeRepository user)
+        public HomeController(IHomeRepository repository)
         {
-            repo = user;
+            repo = repository;
         }
         public ActionResult Index()
         {

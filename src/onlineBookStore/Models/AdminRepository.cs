@@ -8,7 +8,7 @@ namespace onlineBookStore.Models
     {
         StoreDataBaseEntities2 ed = new StoreDataBaseEntities2();
 
-        public User[] getAllUer()
+        public User[] getAllUsers()
         {
             return ed.Users.ToArray();
         }

@@ -4,7 +4,7 @@ namespace onlineBookStore.Models
 {
     public interface IAdminRepository
     {
-        User[] getAllUer();
+        User[] getAllUsers();
         Order[] getAllOrders();
         Book[] getAllBooks();
         User LogIn(User u);
