@@ -549,11 +549,11 @@ namespace onlineBookStore.Controllers
         public JsonResult CheckUserName()
         {
             var userName = Request["email"];
-            var qTrypass = from o in ed.Users
+            var users = from o in ed.Users
                            where o.email.Equals(userName.ToLower())
                            select o;
             bool flag;
-            if (qTrypass.Count() == 0)
+            if (users.Count() == 0)
             {
                 flag = true;
             }
@@ -567,11 +567,11 @@ namespace onlineBookStore.Controllers
 
         public JsonResult check(string email)
         {
-            var qTrypass = from o in ed.Users
+            var users = from o in ed.Users
                            where o.email.Equals(email.ToLower())
                            select o;
             bool flag;
-            if (qTrypass.Count() == 0)
+            if (users.Count() == 0)
             {
                 flag = true;
             }
