@@ -95,10 +95,7 @@ namespace OnlineBookStore.Controllers
         public ActionResult viewBooks()
         {
             var product = db.Products.ToList();
-            var result = from r in db.Products
-                         select r;
-
-            return View(product.ToList());
+            return View(product);
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
