@@ -146,13 +146,8 @@ namespace onlineBookStore.Controllers
                 {
                     b.quantity = "0";
                     repo.addBook(b);
-                    Book[] lib = { repo.getBook(b.bookId) };
-                    int ans = 0;
+                    int ans = b.bookId;
                     string[] str = null;
-                    foreach (Book x in lib)
-                    {
-                        ans = x.bookId;
-                    }
                     try
                     {
                         for (int j = 0; j < 4; j++)

@@ -276,15 +276,7 @@ namespace onlineBookStore.Controllers
                         o.status = "Pending";
                         ed.Orders.Add(o);
                         ed.SaveChanges();
-                        var d1 = from y in ed.Orders
-                                 where y.orderId == o.orderId
-                                 select y;
-                        List<Order> o1 = d1.ToList();
-                        int orderId = 0;
-                        foreach (Order o2 in o1)
-                        {
-                            orderId = o2.orderId;
-                        }
+                        int orderId = o.orderId;
                         foreach (Book b1 in list)
                         {
                             orderDetail d2 = new orderDetail();
